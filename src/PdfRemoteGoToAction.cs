@@ -1,0 +1,14 @@
+using PdfiumLite.Native;
+
+namespace PdfiumLite
+{
+    /// <summary>
+    /// Adds nothing beyond FilePath; the type itself tells callers the action kind.
+    /// </summary>
+    public sealed class PdfRemoteGoToAction : PdfFilePathAction
+    {
+        internal PdfRemoteGoToAction(PdfiumTypes.FPDF_ACTION handle, PdfPage page) : base(handle, page)
+        {
+        }
+    }
+}

@@ -63,9 +63,6 @@ namespace PdfiumLite
             set
             {
                 PdfiumMethods.FPDFPage_SetRotation(Handle, value);
-                // The native setter returns nothing, so failure is detected through PDFium's last
-                // error.
-                PdfExceptionHelpers.ThrowPdfLastErrorIfExist();
             }
         }
 

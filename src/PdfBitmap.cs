@@ -53,11 +53,11 @@ namespace PdfiumLite
         }
 
         /// <summary>
-        /// hasAlpha picks the format: true gives BGRA, false gives BGR. A null native handle makes
-        /// the Handle setter throw ArgumentException.
+        /// hasAlpha picks the format: true gives BGRA, false gives BGRx, as PDFium always uses four
+        /// bytes a pixel here. A null native handle makes the Handle setter throw ArgumentException.
         /// </summary>
         public PdfBitmap(int widthInPixels, int heightInPixels, bool hasAlpha)
-            : this(PdfiumMethods.FPDFBitmap_Create(widthInPixels, heightInPixels, hasAlpha), hasAlpha ? PdfBitmapFormat.BGRA : PdfBitmapFormat.BGR)
+            : this(PdfiumMethods.FPDFBitmap_Create(widthInPixels, heightInPixels, hasAlpha), hasAlpha ? PdfBitmapFormat.BGRA : PdfBitmapFormat.BGRx)
         {
         }
 

@@ -11,6 +11,11 @@ namespace PdfiumLite
         BGR = 2,
 
         /// <summary>
+        /// Four bytes a pixel: blue, green, red, unused.
+        /// </summary>
+        BGRx = 3,
+
+        /// <summary>
         /// Four bytes a pixel: blue, green, red, alpha.
         /// </summary>
         BGRA = 4,

@@ -80,6 +80,14 @@ namespace PdfiumLite.Tests
         }
 
         [Fact]
+        public void ABitmapWithoutAlphaSaysItHoldsFourBytePixels()
+        {
+            using var bitmap = new PdfBitmap(3, 2, false);
+            Assert.Equal(PdfBitmapFormat.BGRx, bitmap.Format);
+            Assert.Equal(12, bitmap.Stride);
+        }
+
+        [Fact]
         public void RendersAPageIntoACallersBuffer()
         {
             const int stride = 612 * 3 + 4;

@@ -141,9 +141,22 @@ namespace PdfiumLite
 
         public bool Contains(T item) => IndexOf(item) != -1;
 
-        void ICollection.CopyTo(Array array, int index) => ((ICollection)_list).CopyTo(array, index);
+        void ICollection.CopyTo(Array array, int index)
+        {
+            LoadAllItems();
+            ((ICollection)_list).CopyTo(array, index);
+        }
 
-        public void CopyTo(T[] array, int arrayIndex) => _list.CopyTo(array, arrayIndex);
+        public void CopyTo(T[] array, int arrayIndex)
+        {
+            LoadAllItems();
+            _list.CopyTo(array, arrayIndex);
+        }
+
+        private void LoadAllItems()
+        {
+            for (int i = 0; i < _list.Count; i++) LoadItemIfNeeded(i);
+        }
 
         int IList.IndexOf(object? value) => IndexOf((T?)value!);
 
@@ -185,6 +198,18 @@ namespace PdfiumLite
             }
             RemoveAt(index);
             return true;
+        }
+
+        /// <summary>
+        /// Resets the slot that holds item to unloaded, so that its next read calls the loader.
+        /// </summary>
+        internal void Unload(T item)
+        {
+            // Searches only stored values, so it never calls the loader.
+            int index = _list.IndexOf(item);
+            if (index == -1) return;
+            _list[index] = null!;
+            _loadedFlagList[index] = false;
         }
 
         public void RemoveAt(int index)

@@ -75,9 +75,9 @@ namespace PdfiumLite
         }
 
         /// <summary>
-        /// The document always owns the stream that MakeCachedStream returns.
+        /// The document owns the copy that OnLoad makes; the stream itself only when isStreamOwner.
         /// </summary>
-        private PdfDocument(Stream stream, bool isStreamOwner, SecureString? password, PdfCacheOption cacheOption) : this(MakeCachedStream(stream, cacheOption), true, password)
+        private PdfDocument(Stream stream, bool isStreamOwner, SecureString? password, PdfCacheOption cacheOption) : this(MakeCachedStream(stream, cacheOption), isStreamOwner || cacheOption == PdfCacheOption.OnLoad, password)
         {
             // If we were asked to cache and already consumed the stream, we may dispose it.
             if (isStreamOwner && cacheOption == PdfCacheOption.OnLoad) stream.Dispose();
@@ -165,11 +165,12 @@ namespace PdfiumLite
         public IReadOnlyList<PdfPage> Pages => _pages;
 
         /// <summary>
-        /// Called from PdfPage.Dispose so the page leaves the collection.
+        /// Called from PdfPage.Dispose so the page leaves the loaded pages; its slot stays, reset to
+        /// unloaded.
         /// </summary>
         internal void RemoveLoadedPages(PdfPage page)
         {
-            _pages.Remove(page);
+            _pages.Unload(page);
         }
 
         /// <summary>
@@ -192,7 +193,7 @@ namespace PdfiumLite
             // runs.
             if (_pages is not null)
             {
-                // Snapshot first, because each page's Dispose removes itself from _pages.
+                // Snapshot first, because each page's Dispose resets its own slot in _pages.
                 foreach (PdfPage page in _pages.GetLoadedItems().ToList())
                 {
                     page.Dispose();

@@ -180,8 +180,8 @@ namespace PdfiumLite
                 // Managed object
                 if (disposing)
                 {
-                    // Only on explicit Dispose; this removes the page from the document's list so
-                    // the document does not dispose it again.
+                    // Only on explicit Dispose; this takes the page out of the document's loaded
+                    // pages so the document does not dispose it again.
                     Document.RemoveLoadedPages(this);
                 }
 

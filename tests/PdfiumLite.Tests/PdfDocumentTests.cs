@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Runtime.InteropServices;
@@ -39,6 +40,33 @@ namespace PdfiumLite.Tests
                 Assert.Equal(792, doc.Pages[0].PointHeight);
             }
             Assert.False(stream.CanRead);
+        }
+
+        [Fact]
+        public void LeavesAStreamThatTheCallerOwnsOpen()
+        {
+            using var stream = File.OpenRead("sample.pdf");
+            using (var doc = PdfDocument.OpenPdfDocument(stream, false))
+            {
+                Assert.Equal(2, doc.PagesCount);
+            }
+            Assert.True(stream.CanRead);
+        }
+
+        [Fact]
+        public void DisposingAPageKeepsItsSlotForAFreshLoad()
+        {
+            using var doc = PdfDocument.OpenPdfDocument("sample.pdf");
+            var first = doc.Pages[0];
+            var widths = new List<double>();
+            for (int i = 0; i < doc.PagesCount; i++)
+            {
+                using var page = doc.Pages[i];
+                widths.Add(page.PointWidth);
+            }
+            Assert.Equal(new[] { 612d, 400d }, widths);
+            Assert.NotSame(first, doc.Pages[0]);
+            Assert.Equal(792, doc.Pages[0].PointHeight);
         }
 
         [Fact]

@@ -151,7 +151,7 @@ namespace PdfiumLite
         public static PdfDocument OpenPdfDocument(string filePath, SecureString? password = default, PdfCacheOption cacheOption = PdfCacheOption.None)
         {
             // The document owns the file stream and closes it when disposed.
-            return new PdfDocument(System.IO.File.OpenRead(filePath), true, password, cacheOption);
+            return OpenPdfDocument(System.IO.File.OpenRead(filePath), true, password, cacheOption);
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Security;
 using Xunit;
@@ -84,6 +85,8 @@ namespace PdfiumLite.Tests
         {
             var exception = Assert.Throws<IOException>(() => PdfDocument.OpenPdfDocument(file, password == null ? null : Password(password)));
             Assert.Contains(error, exception.Message);
+            // The file that the failed open read is closed.
+            Assert.DoesNotContain(Path.GetFullPath(file), Directory.GetFiles("/proc/self/fd").Select(fd => new FileInfo(fd).LinkTarget));
         }
 
         [Fact]

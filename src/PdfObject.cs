@@ -11,7 +11,13 @@ namespace PdfiumLite
         {
             // Each live object holds one library reference; the first one initializes PDFium.
             PdfLibrary.AddRef();
+            _holdsLibraryReference = true;
         }
+
+        /// <summary>
+        /// False when a derived constructor threw before this one ran; the finalizer runs even then.
+        /// </summary>
+        private readonly bool _holdsLibraryReference;
 
         protected bool DisposedValue { get; private set; }
 
@@ -20,7 +26,7 @@ namespace PdfiumLite
             // The reference is released exactly once, whatever number of Dispose calls follows.
             if (!DisposedValue)
             {
-                PdfLibrary.ReleaseRef();
+                if (_holdsLibraryReference) PdfLibrary.ReleaseRef();
                 DisposedValue = true;
             }
         }

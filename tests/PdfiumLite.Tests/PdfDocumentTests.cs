@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
@@ -41,6 +42,17 @@ namespace PdfiumLite.Tests
                 Assert.Equal(792, doc.Pages[0].PointHeight);
             }
             Assert.False(stream.CanRead);
+        }
+
+        [Fact]
+        public void AFailedNoneOpenOfAnUnseekableStreamLeavesPdfiumUsable()
+        {
+            Assert.Throws<NotSupportedException>(() => PdfDocument.OpenPdfDocument(new GZipStream(new MemoryStream(), CompressionMode.Decompress), true));
+            // The half-built document is finalized; it must not release a reference it never took.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            using var doc = PdfDocument.OpenPdfDocument("sample.pdf");
+            Assert.Equal(612, doc.Pages[0].PointWidth);
         }
 
         [Fact]

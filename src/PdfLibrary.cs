@@ -10,23 +10,33 @@ namespace PdfiumLite
     {
         private static long _refCount = 0;
 
+        // Finalizers release references on their own thread, so each count change and its
+        // initialize or destroy happen under this lock.
+        private static readonly object _lock = new object();
+
         public static void AddRef()
         {
             // Initializes when the count goes from 0 to 1 and destroys at 1 to 0; a later AddRef
             // initializes again.
-            ++_refCount;
-            if (_refCount == 1)
+            lock (_lock)
             {
-                PdfiumMethods.FPDF_InitLibrary();
+                ++_refCount;
+                if (_refCount == 1)
+                {
+                    PdfiumMethods.FPDF_InitLibrary();
+                }
             }
         }
 
         public static void ReleaseRef()
         {
-            --_refCount;
-            if (_refCount == 0)
+            lock (_lock)
             {
-                PdfiumMethods.FPDF_DestroyLibrary();
+                --_refCount;
+                if (_refCount == 0)
+                {
+                    PdfiumMethods.FPDF_DestroyLibrary();
+                }
             }
         }
     }

@@ -218,7 +218,7 @@ namespace PdfiumLite
             _loadedFlagList.RemoveAt(index);
         }
 
-        System.Collections.IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         public IEnumerator<T> GetEnumerator()
         {

@@ -68,7 +68,7 @@ namespace PdfiumLite
         /// The file access is built before the document loads; the stream fields are set only after
         /// loading succeeds.
         /// </summary>
-        private PdfDocument(System.IO.Stream stream, bool isStreamOwner, SecureString? password) : this(stream.UseAsPdfFileAccess(), password)
+        private PdfDocument(Stream stream, bool isStreamOwner, SecureString? password) : this(stream.UseAsPdfFileAccess(), password)
         {
             _stream = stream;
             _isStreamOwner = isStreamOwner;
@@ -151,7 +151,7 @@ namespace PdfiumLite
         public static PdfDocument OpenPdfDocument(string filePath, SecureString? password = default, PdfCacheOption cacheOption = PdfCacheOption.None)
         {
             // The document owns the file stream and closes it when disposed.
-            return OpenPdfDocument(System.IO.File.OpenRead(filePath), true, password, cacheOption);
+            return OpenPdfDocument(File.OpenRead(filePath), true, password, cacheOption);
         }
 
         /// <summary>

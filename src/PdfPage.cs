@@ -32,7 +32,7 @@ namespace PdfiumLite
         {
             // Pages never finalize; their native page is closed only by Dispose, either directly
             // or through the document's Dispose of loaded pages.
-            System.GC.SuppressFinalize(this);
+            GC.SuppressFinalize(this);
             Handle = handle;
             Document = doc;
         }

@@ -1,5 +1,3 @@
-using PdfiumLite.Native;
-
 namespace PdfiumLite
 {
     /// <summary>

@@ -1,4 +1,3 @@
-using System;
 using PdfiumLite.Native;
 
 namespace PdfiumLite
